@@ -33,6 +33,7 @@ namespace Example
                 field.SetValue(launcher, value);
             }
             launcher.reportScreen.SetActive(false);
+            launcher.updateLauncherButton.SetActive(false);
             launcher.launcherMusic.clip = launcher.launcherMusicClip;
             launcher.launcherMusic.loop = true;
             launcher.languageDropdown.AddOptions(new List<string> { "Русский", "Українська", "English", "Português", "Español" });
