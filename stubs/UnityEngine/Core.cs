@@ -55,8 +55,6 @@ namespace UnityEngine
             }
             return component;
         }
-
-        public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
     }
 
     public class YieldInstruction { }

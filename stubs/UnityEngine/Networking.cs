@@ -41,7 +41,6 @@ namespace UnityEngine.Networking
         public int timeout;
         public DownloadHandler downloadHandler { get; set; }
         public long responseCode { get; private set; }
-        public string error { get; private set; }
 
         public UnityWebRequest(string url, string method)
         {
@@ -93,10 +92,9 @@ namespace UnityEngine.Networking
                 downloadHandler?.Complete();
                 outcome = responseCode >= 400 ? Result.ProtocolError : Result.Success;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 downloadHandler?.Complete();
-                error = e.Message;
                 outcome = Result.ConnectionError;
             }
             finally
