@@ -128,6 +128,7 @@ namespace UnityEngine
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Environment.GetEnvironmentVariable("HOME"));
             Application.companyName = companyName;
             Application.productName = productName;
+            Directory.CreateDirectory(Application.persistentDataPath);
             string log = Path.Combine(Application.persistentDataPath, "Player.log");
             if (File.Exists(log)) File.Move(log, Path.Combine(Application.persistentDataPath, "Player-prev.log"), true);
         }

@@ -18,15 +18,9 @@ namespace UnityEngine
         public static string companyName { get; internal set; } = "DefaultCompany";
         public static string productName { get; internal set; } = "Product";
 
-        public static string persistentDataPath
-        {
-            get
-            {
-                string path = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", ".config", "unity3d", companyName, productName);
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
+        /// <summary>Made by PlayerHost.Boot, as the player makes it at start.</summary>
+        public static string persistentDataPath =>
+            Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", ".config", "unity3d", companyName, productName);
 
         /// <summary>The PRODUCT_Data folder beside the host's program.</summary>
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, productName + "_Data");
