@@ -18,7 +18,8 @@ namespace Example
         /// <summary>isMac and isLinux are set as each OS build sets them in the Inspector; neither is the Windows build.</summary>
         public Scene(bool isMac, bool isLinux)
         {
-            PlayerHost.Boot("NorleNex", "ZombieLauncher");
+            // The macOS build runs as Unity's macOS player, the others as its Linux player.
+            PlayerHost.Boot("NorleNex", "ZombieLauncher", isMac ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer);
             var root = new GameObject("LauncherSystem");
             root.SetActive(false);
             launcher = root.AddComponent<LauncherSystem>();

@@ -35,7 +35,7 @@ namespace Tests
         public LauncherRun(bool withServer = false, bool copyData = false)
         {
             Environment.SetEnvironmentVariable("HOME", home);
-            PlayerHost.Boot("NorleNex", "ZombieLauncher");
+            PlayerHost.Boot("NorleNex", "ZombieLauncher", RuntimePlatform.LinuxPlayer);
             outbox = Path.Combine(home, "outbox");
             if (copyData)
             {

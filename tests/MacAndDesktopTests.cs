@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,13 +24,31 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayOpensTheInstalledMacApp()
+        public void PlayReportAndGameFolderUseTheMacPlayersFolders()
         {
             using var run = new LauncherRun(withServer: true);
-            run.Installed(isMac: true).launcher.PlayButton();
-
+            var launcher = run.Installed(isMac: true).launcher;
+            string appSupport = Path.Combine(run.home, "Library", "Application Support", "com.NorleNex.ZombieLauncher");
+            launcher.PlayButton();
             string gameLog = Path.Combine(run.home, "Library", "Logs", "NorleNex", "ZombieApocalypse", "Player.log");
             Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "(macOS build) started")));
+
+            launcher.OpenReport();
+            launcher.userName.text = "Ann";
+            launcher.userEmail.text = "ann@mail.example";
+            launcher.CheckData();
+            Assert.True(run.Until(() => launcher.infoScreen.activeSelf));
+            string message = File.ReadAllText(Directory.GetFiles(run.outbox).Single());
+            Assert.Contains("Launcher Log: Target Directory first check is: " + appSupport, message);
+            Assert.Contains("Game Log: ZombieApocalypse (macOS build) started", message);
+
+            launcher.PlayButton();
+            Assert.True(run.Until(() => File.ReadAllLines(gameLog).Length == 2));
+
+            launcher.OpenGameFolder();
+            string opened = Path.Combine(run.home, "xdg-open.log");
+            Assert.True(run.Until(() => File.Exists(opened)));
+            Assert.Equal(appSupport, File.ReadAllText(opened).Trim());
         }
 
         [Fact]
@@ -54,7 +73,7 @@ namespace Tests
             File.WriteAllText(run.LauncherFile("MacBuild.dmg"), "no image");
             var launcher = run.Start(isMac: true).launcher;
 
-            Assert.True(run.Until(() => LauncherRun.FileSays(Path.Combine(run.LauncherData, "Player.log"), "Failed to mount DMG.")));
+            Assert.True(run.Until(() => LauncherRun.FileSays(Application.consoleLogPath, "Failed to mount DMG.")));
             Assert.False(Directory.Exists(MacGame(run)));
             Assert.False(Directory.Exists("/Volumes/MacBuild"));
             Assert.Equal(0, PlayerPrefs.GetInt("wasInstalled"));

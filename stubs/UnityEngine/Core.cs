@@ -121,16 +121,18 @@ namespace UnityEngine
 
         internal static float time => (float)clock.Elapsed.TotalSeconds;
 
-        /// <summary>Sets the Player Settings' company and product and starts a new Player.log, as a player start does.</summary>
-        public static void Boot(string companyName, string productName)
+        /// <summary>Sets the Player Settings' company and product and the build's platform, and starts a new Player.log, as a player start does.</summary>
+        public static void Boot(string companyName, string productName, RuntimePlatform platform)
         {
             // Unity's Mono runtime answers SpecialFolder.Personal with HOME; .NET with the XDG documents folder.
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Environment.GetEnvironmentVariable("HOME"));
             Application.companyName = companyName;
             Application.productName = productName;
+            Application.platform = platform;
             Directory.CreateDirectory(Application.persistentDataPath);
-            string log = Path.Combine(Application.persistentDataPath, "Player.log");
-            if (File.Exists(log)) File.Move(log, Path.Combine(Application.persistentDataPath, "Player-prev.log"), true);
+            string log = Application.consoleLogPath;
+            Directory.CreateDirectory(Path.GetDirectoryName(log));
+            if (File.Exists(log)) File.Move(log, Path.Combine(Path.GetDirectoryName(log), "Player-prev.log"), true);
         }
 
         public static void Frame()

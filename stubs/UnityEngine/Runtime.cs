@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: Application, PlayerPrefs, Debug (Player.log), Screen and Random,
-// laid out as Unity's Linux player keeps them under ~/.config/unity3d/COMPANY/PRODUCT.
+// laid out as Unity's Linux player keeps them under ~/.config/unity3d/COMPANY/PRODUCT, or, when
+// booted as the macOS player, under ~/Library/Application Support/com.COMPANY.PRODUCT with
+// Player.log in ~/Library/Logs/COMPANY/PRODUCT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,17 +20,27 @@ namespace UnityEngine
         public static string companyName { get; internal set; } = "DefaultCompany";
         public static string productName { get; internal set; } = "Product";
 
-        /// <summary>Made by PlayerHost.Boot, as the player makes it at start.</summary>
-        public static string persistentDataPath =>
-            Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", ".config", "unity3d", companyName, productName);
-
-        /// <summary>The PRODUCT_Data folder beside the host's program.</summary>
-        public static string dataPath => Path.Combine(AppContext.BaseDirectory, productName + "_Data");
-
-        public static RuntimePlatform platform =>
+        /// <summary>The host's OS until PlayerHost.Boot sets the build that the start runs.</summary>
+        public static RuntimePlatform platform { get; internal set; } =
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer
             : RuntimePlatform.LinuxPlayer;
+
+        private static bool IsMacPlayer => platform == RuntimePlatform.OSXPlayer;
+        private static string Home => Environment.GetEnvironmentVariable("HOME") ?? "";
+
+        /// <summary>Made by PlayerHost.Boot, as the player makes it at start.</summary>
+        public static string persistentDataPath => IsMacPlayer
+            ? Path.Combine(Home, "Library", "Application Support", $"com.{companyName}.{productName}")
+            : Path.Combine(Home, ".config", "unity3d", companyName, productName);
+
+        /// <summary>The Player.log that Debug writes to.</summary>
+        public static string consoleLogPath => IsMacPlayer
+            ? Path.Combine(Home, "Library", "Logs", companyName, productName, "Player.log")
+            : Path.Combine(persistentDataPath, "Player.log");
+
+        /// <summary>The PRODUCT_Data folder beside the host's program; in the macOS player, PRODUCT.app/Contents.</summary>
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, IsMacPlayer ? productName + ".app/Contents" : productName + "_Data");
 
         /// <summary>No browser here: the URL is kept for the host to show.</summary>
         public static void OpenURL(string url) => PlayerHost.openedURLs.Add(url);
@@ -43,7 +55,7 @@ namespace UnityEngine
         public static void LogError(object message) => Write(message);
 
         private static void Write(object message) =>
-            File.AppendAllText(Path.Combine(Application.persistentDataPath, "Player.log"), message + Environment.NewLine);
+            File.AppendAllText(Application.consoleLogPath, message + Environment.NewLine);
     }
 
     /// <summary>Kept in the file "prefs" in persistentDataPath, so they last from one run to the next.</summary>
