@@ -92,6 +92,16 @@ namespace Tests
             return this;
         }
 
+        /// <summary>Plays the installed game until its Player.log says it started, then opens the report with a name and an e-mail.</summary>
+        public void PlayThenFillReport(string gameLog)
+        {
+            launcher.PlayButton();
+            Assert.True(Until(() => FileSays(gameLog, "started")));
+            launcher.OpenReport();
+            launcher.userName.text = "Ann";
+            launcher.userEmail.text = "ann@mail.example";
+        }
+
         public static bool FileSays(string path, string text) => File.Exists(path) && File.ReadAllText(path).Contains(text);
 
         public void Dispose()

@@ -8,8 +8,10 @@ namespace Tests
     /// <summary>The macOS build through the stand-ins of hdiutil, xattr and open, and the folders handed to xdg-open.</summary>
     public class MacAndDesktopTests
     {
-        private static string MacGame(LauncherRun run, string path = "") =>
-            Path.Combine(run.home, "Library", "Application Support", "com.NorleNex.ZombieLauncher", "Build.app", path);
+        private static string AppSupport(LauncherRun run) =>
+            Path.Combine(run.home, "Library", "Application Support", "com.NorleNex.ZombieLauncher");
+
+        private static string MacGame(LauncherRun run, string path = "") => Path.Combine(AppSupport(run), "Build.app", path);
 
         [Fact]
         public void FirstInstallInTheMacBuildCopiesTheAppFromTheImage()
@@ -28,18 +30,12 @@ namespace Tests
         {
             using var run = new LauncherRun(withServer: true);
             var launcher = run.Installed(isMac: true).launcher;
-            string appSupport = Path.Combine(run.home, "Library", "Application Support", "com.NorleNex.ZombieLauncher");
-            launcher.PlayButton();
             string gameLog = Path.Combine(run.home, "Library", "Logs", "NorleNex", "ZombieApocalypse", "Player.log");
-            Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "(macOS build) started")));
-
-            launcher.OpenReport();
-            launcher.userName.text = "Ann";
-            launcher.userEmail.text = "ann@mail.example";
+            run.PlayThenFillReport(gameLog);
             launcher.CheckData();
             Assert.True(run.Until(() => launcher.infoScreen.activeSelf));
             string message = File.ReadAllText(Directory.GetFiles(run.outbox).Single());
-            Assert.Contains("Launcher Log: Target Directory first check is: " + appSupport, message);
+            Assert.Contains("Launcher Log: Target Directory first check is: " + AppSupport(run), message);
             Assert.Contains("Game Log: ZombieApocalypse (macOS build) started", message);
 
             launcher.PlayButton();
@@ -48,7 +44,7 @@ namespace Tests
             launcher.OpenGameFolder();
             string opened = Path.Combine(run.home, "xdg-open.log");
             Assert.True(run.Until(() => File.Exists(opened)));
-            Assert.Equal(appSupport, File.ReadAllText(opened).Trim());
+            Assert.Equal(AppSupport(run), File.ReadAllText(opened).Trim());
         }
 
         [Fact]

@@ -13,13 +13,7 @@ namespace Tests
         {
             using var run = new LauncherRun(withServer: true);
             var launcher = run.Installed(isLinux: true).launcher;
-            launcher.PlayButton();
-            string gameLog = Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log");
-            Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "started")));
-
-            launcher.OpenReport();
-            launcher.userName.text = "Ann";
-            launcher.userEmail.text = "ann@mail.example";
+            run.PlayThenFillReport(Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log"));
             launcher.issueDetected.text = "The game freezes";
             launcher.countryList.value = launcher.countryList.options.FindIndex(o => o.text == "Brazil");
             launcher.opSysList.value = 3;

@@ -130,9 +130,9 @@ namespace UnityEngine
             Application.productName = productName;
             Application.platform = platform;
             Directory.CreateDirectory(Application.persistentDataPath);
-            string log = Application.consoleLogPath;
-            Directory.CreateDirectory(Path.GetDirectoryName(log));
-            if (File.Exists(log)) File.Move(log, Path.Combine(Path.GetDirectoryName(log), "Player-prev.log"), true);
+            string log = Application.consoleLogPath, logs = Path.GetDirectoryName(log);
+            Directory.CreateDirectory(logs);
+            if (File.Exists(log)) File.Move(log, Path.Combine(logs, "Player-prev.log"), true);
         }
 
         public static void Frame()
