@@ -15,11 +15,14 @@ namespace Example
         public readonly List<ButtonCheck> buttons = new List<ButtonCheck>();
         public readonly Image banner;
 
-        /// <summary>isMac and isLinux are set as each OS build sets them in the Inspector; neither is the Windows build.</summary>
-        public Scene(bool isMac, bool isLinux)
+        /// <summary>
+        /// isMac and isLinux are set as each OS build sets them in the Inspector; neither is the Windows build.
+        /// player is the Unity player it runs as: by default, that build's.
+        /// </summary>
+        public Scene(bool isMac, bool isLinux, RuntimePlatform? player = null)
         {
-            // The macOS build runs as Unity's macOS player, the others as its Linux player.
-            PlayerHost.Boot("NorleNex", "ZombieLauncher", isMac ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer);
+            PlayerHost.Boot("NorleNex", "ZombieLauncher",
+                player ?? (isMac ? RuntimePlatform.OSXPlayer : isLinux ? RuntimePlatform.LinuxPlayer : RuntimePlatform.WindowsPlayer));
             var root = new GameObject("LauncherSystem");
             root.SetActive(false);
             launcher = root.AddComponent<LauncherSystem>();

@@ -1165,7 +1165,6 @@ namespace com.NorleNex.ZombieApocalypse {
             // Crucial: Override based on your specific boolean flags if they are explicitly set
             if (isMac) currentSystem = 1;
             if (isLinux) currentSystem = 2;
-            if (!isMac && !isLinux) currentSystem = 0;
 
         }
         #endregion

@@ -63,9 +63,9 @@ namespace Tests
             PlayerPrefs.SetString("actualLanguage", language);
         }
 
-        public LauncherRun Start(bool isMac = false, bool isLinux = false)
+        public LauncherRun Start(bool isMac = false, bool isLinux = false, RuntimePlatform? player = null)
         {
-            scene = new Scene(isMac, isLinux);
+            scene = new Scene(isMac, isLinux, player);
             PlayerHost.Frame();
             return this;
         }
@@ -85,9 +85,9 @@ namespace Tests
 
         public void Frames(double seconds) => Until(() => false, seconds);
 
-        public LauncherRun Installed(bool isMac = false, bool isLinux = false)
+        public LauncherRun Installed(bool isMac = false, bool isLinux = false, RuntimePlatform? player = null)
         {
-            Start(isMac, isLinux);
+            Start(isMac, isLinux, player);
             Assert.True(Until(() => PlayerPrefs.GetInt("wasInstalled") == 1 && launcher.playButton.text == "Играть"), launcher.serverMessage.text);
             return this;
         }

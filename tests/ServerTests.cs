@@ -21,11 +21,13 @@ namespace Tests
             Assert.False(launcher.updateLauncherButton.activeSelf);
         }
 
-        [Fact]
-        public void FirstInstallInTheLinuxBuild()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)] // the Linux player finds its OS without the Inspector flag
+        public void FirstInstallInTheLinuxBuild(bool isLinux)
         {
             using var run = new LauncherRun(withServer: true);
-            var launcher = run.Installed(isLinux: true).launcher;
+            var launcher = run.Installed(isLinux: isLinux, player: RuntimePlatform.LinuxPlayer).launcher;
 
             Assert.True(File.Exists(Path.Combine(run.LauncherData, "Build", "ZombieApocalypse.x86_64")));
             Assert.False(File.Exists(Path.Combine(run.LauncherData, "LinuxBuild.zip")));
