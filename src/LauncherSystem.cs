@@ -535,6 +535,14 @@ namespace com.NorleNex.ZombieApocalypse {
                     yield return null; // Wait for next frame
                 }
 
+                if (request.result != UnityWebRequest.Result.Success)
+                {
+                    if (progressBar != null) progressBar.SetActive(false);
+                    if (serverMessage != null) serverMessage.text = failText;
+                    isDownloading = false;
+                    yield break;
+                }
+
                 // Ensure progress bar hits 100% on success
                 if (downloadProgressBar != null) downloadProgressBar.value = 1f;
             }
@@ -562,6 +570,7 @@ namespace com.NorleNex.ZombieApocalypse {
                 {
                     Debug.LogError($"ERROR: Extracted executable not found at: {fullExtractedExePath}. Please verify the contents and structure of your ZIP file.");
                     if (serverMessage != null) serverMessage.text = "Error: Extracted file missing.";
+                    isDownloading = false;
                     yield break; // Abort if executable not found
                 }
 
@@ -574,6 +583,7 @@ namespace com.NorleNex.ZombieApocalypse {
                 if (serverMessage != null) serverMessage.text = failText;
                 Debug.LogError($"ERROR: Failed to extract new launcher version! I/O Error: {ex.Message}");
                 Debug.LogWarning("WARNING: This often indicates a corrupted ZIP file or permissions issue during extraction. Verify downloaded ZIP.");
+                isDownloading = false;
                 yield break;
             }
             catch (System.Exception ex)
@@ -582,6 +592,7 @@ namespace com.NorleNex.ZombieApocalypse {
                 if (serverMessage != null) serverMessage.text = failText;
                 Debug.LogError($"ERROR: Failed to extract new launcher version! System Error: {ex.Message}");
                 Debug.LogWarning("WARNING: This could be a corrupted ZIP or other unexpected issue during extraction. Verify downloaded ZIP.");
+                isDownloading = false;
                 yield break;
             }
 
@@ -945,6 +956,12 @@ namespace com.NorleNex.ZombieApocalypse {
                     wasFail = false;
                 }
             }
+
+            if (wasFail) {
+                isDownloading = false;
+                progressBar.SetActive(false);
+                serverMessage.text = failText;
+            }
         }
         #endregion
         #endregion
@@ -1171,7 +1188,7 @@ namespace com.NorleNex.ZombieApocalypse {
 
         #region Language Support Methods
         private void LoadLocalData() {
-            if (PlayerPrefs.GetString("launcherActualVersion") != launcherCurrentVersion) {
+            if (isOnline && PlayerPrefs.GetString("launcherActualVersion") != launcherCurrentVersion) {
                 if(currentSystem == 0) {
                     if (!isDownloading) {
                         DetectOSBitness();
@@ -2040,7 +2057,9 @@ namespace com.NorleNex.ZombieApocalypse {
 
             using (UnityWebRequest www = UnityWebRequest.Post("https://downloads.example/zombieapocalypse/email.php", form)) {
                 yield return www.SendWebRequest();
-                InformTicket();
+                if (www.result == UnityWebRequest.Result.Success) {
+                    InformTicket();
+                }
                 Invoke("StopPostEmailDataCoroutine", 3.0f);
             }
         }

@@ -74,6 +74,8 @@ namespace Tests
             Assert.False(Directory.Exists("/Volumes/MacBuild"));
             Assert.Equal(0, PlayerPrefs.GetInt("wasInstalled"));
             Assert.Equal("X", launcher.playButton.text);
+            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            Assert.False(launcher.progressBar.activeSelf);
         }
 
         [Fact]

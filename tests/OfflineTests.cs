@@ -8,12 +8,14 @@ namespace Tests
     /// <summary>Jobs that run without the server: every request is refused, so the launcher is offline.</summary>
     public class OfflineTests
     {
-        [Fact]
-        public void OfflineStartShowsTheSavedLanguagesBuiltInTextsAndFailsTheDownload()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)] // the Windows build
+        public void OfflineStartShowsTheSavedLanguagesBuiltInTextsAndFailsTheDownload(bool isLinux)
         {
             using var run = new LauncherRun();
             LauncherRun.SaveLanguage("English");
-            var launcher = run.Start(isLinux: true).launcher;
+            var launcher = run.Start(isLinux: isLinux).launcher;
 
             Assert.True(run.Until(() => launcher.serverMessage.text == "Update failed! Click to retry."), launcher.serverMessage.text);
             Assert.Equal(2, launcher.languageDropdown.value);
@@ -22,6 +24,7 @@ namespace Tests
             Assert.Equal("X", launcher.playButton.text);
             Assert.Contains(launcher.countryList.options, o => o.text == "Brazil");
             Assert.False(launcher.progressBar.activeSelf);
+            Assert.False(launcher.updateLauncherButton.activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("wasInstalled"));
         }
 
@@ -143,6 +146,21 @@ namespace Tests
             launcher.OpenReport();
             Assert.False(launcher.reportScreen.activeSelf);
             Assert.Equal(Color.white, launcher.nameText.color);
+        }
+
+        [Fact]
+        public void AReportThatNoServerTakesShowsNoTicketAndStaysOpen()
+        {
+            using var run = new LauncherRun();
+            var launcher = run.Start(isLinux: true).launcher;
+            launcher.OpenReport();
+            launcher.userName.text = "Ann";
+            launcher.userEmail.text = "ann@mail.example";
+            launcher.CheckData();
+
+            run.Frames(2);
+            Assert.False(launcher.infoScreen.activeSelf);
+            Assert.True(launcher.reportScreen.activeSelf);
         }
     }
 }

@@ -82,5 +82,17 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(run.LauncherData, "zombieLauncher_x64.zip")));
             Assert.False(PlayerHost.quitRequested);
         }
+
+        [Fact]
+        public void ANewLauncherThatWontExtractShowsTheFailureAndLetsTheGameInstall()
+        {
+            using var run = WithAnotherLauncherVersion();
+            File.WriteAllText(run.LauncherFile("zombieLauncher_x64.zip"), "no zip");
+            var launcher = run.Start().launcher;
+
+            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            launcher.CheckStatus();
+            Assert.True(run.Until(() => PlayerPrefs.GetInt("wasInstalled") == 1), launcher.serverMessage.text);
+        }
     }
 }
