@@ -1882,7 +1882,7 @@ namespace com.NorleNex.ZombieApocalypse {
 
         #region Method to Client Repair the wrong Install
         public void RepairButton() {
-            if (!isRepairing) {
+            if (!isRepairing && Directory.Exists(targetDirectory + buildFolder)) {
                 DeleteBuildFolder();
                 isRepairing = true;
             }

@@ -99,6 +99,19 @@ namespace Tests
         }
 
         [Fact]
+        public void RepairBeforeTheGameIsInstalledLeavesPlayWorking()
+        {
+            using var run = new LauncherRun(withServer: true);
+            var launcher = run.Start(isLinux: true).launcher;
+            launcher.RepairButton();
+
+            Assert.True(run.Until(() => launcher.playButton.text == "Играть"));
+            launcher.PlayButton();
+            string gameLog = Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log");
+            Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "(Linux build) started")));
+        }
+
+        [Fact]
         public void ChangeLanguageLoadsThatLanguagesFile()
         {
             using var run = new LauncherRun(withServer: true);
