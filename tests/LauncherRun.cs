@@ -55,6 +55,8 @@ namespace Tests
 
         public LauncherSystem launcher => scene.launcher;
         public string LauncherData => Application.persistentDataPath;
+        /// <summary>Where the stand-in Linux game writes its Player.log.</summary>
+        public string LinuxGameLog => Path.Combine(home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log");
         public string LauncherFile(string path) => Path.Combine(data, "downloads.example", "zombieapocalypse", "launcher", path);
 
         public static void SaveLanguage(string language)

@@ -13,7 +13,7 @@ namespace Tests
         {
             using var run = new LauncherRun(withServer: true);
             var launcher = run.Installed(isLinux: true).launcher;
-            run.PlayThenFillReport(Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log"));
+            run.PlayThenFillReport(run.LinuxGameLog);
             launcher.issueDetected.text = "The game freezes";
             launcher.countryList.value = launcher.countryList.options.FindIndex(o => o.text == "Brazil");
             launcher.opSysList.value = 3;

@@ -67,8 +67,7 @@ namespace Tests
             using var run = new LauncherRun(withServer: true);
             run.Installed(isLinux: true).launcher.PlayButton();
 
-            string gameLog = Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log");
-            Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "(Linux build) started")));
+            Assert.True(run.Until(() => LauncherRun.FileSays(run.LinuxGameLog, "(Linux build) started")));
             Assert.Equal(1, PlayerPrefs.GetInt("linuxPermissionAdded"));
         }
 
@@ -107,8 +106,7 @@ namespace Tests
 
             Assert.True(run.Until(() => launcher.playButton.text == "Играть"));
             launcher.PlayButton();
-            string gameLog = Path.Combine(run.home, ".config", "unity3d", "NorleNex", "ZombieApocalypse", "Player.log");
-            Assert.True(run.Until(() => LauncherRun.FileSays(gameLog, "(Linux build) started")));
+            Assert.True(run.Until(() => LauncherRun.FileSays(run.LinuxGameLog, "(Linux build) started")));
         }
 
         [Fact]
