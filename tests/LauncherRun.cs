@@ -94,6 +94,10 @@ namespace Tests
             return this;
         }
 
+        /// <summary>Runs frames until serverMessage shows the Russian failText, the server's and the built-in one alike.</summary>
+        public void UntilFailTextShows() =>
+            Assert.True(Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+
         /// <summary>Plays the installed game until its Player.log says it started, then opens the report with a name and an e-mail.</summary>
         public void PlayThenFillReport(string gameLog)
         {

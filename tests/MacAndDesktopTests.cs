@@ -74,7 +74,7 @@ namespace Tests
             Assert.False(Directory.Exists("/Volumes/MacBuild"));
             Assert.Equal(0, PlayerPrefs.GetInt("wasInstalled"));
             Assert.Equal("X", launcher.playButton.text);
-            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            run.UntilFailTextShows();
             Assert.False(launcher.progressBar.activeSelf);
         }
 

@@ -34,7 +34,7 @@ namespace Tests
             using var run = new LauncherRun();
             var launcher = run.Start(isLinux: true).launcher;
 
-            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            run.UntilFailTextShows();
             Assert.Equal("Русский", PlayerPrefs.GetString("actualLanguage"));
             Assert.Equal(1, PlayerPrefs.GetInt("firstTime"));
         }

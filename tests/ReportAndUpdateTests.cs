@@ -90,7 +90,7 @@ namespace Tests
             File.WriteAllText(run.LauncherFile("zombieLauncher_x64.zip"), "no zip");
             var launcher = run.Start().launcher;
 
-            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            run.UntilFailTextShows();
             launcher.CheckStatus();
             Assert.True(run.Until(() => PlayerPrefs.GetInt("wasInstalled") == 1), launcher.serverMessage.text);
         }

@@ -161,7 +161,7 @@ namespace Tests
             Directory.Delete(run.LauncherFile("LinuxBuild"), true);
             var launcher = run.Start(isLinux: true).launcher;
 
-            Assert.True(run.Until(() => launcher.serverMessage.text == "Обновление не удалось! Нажмите, чтобы повторить."), launcher.serverMessage.text);
+            run.UntilFailTextShows();
             Assert.Equal(0, PlayerPrefs.GetInt("wasInstalled"));
             Assert.Equal("X", launcher.playButton.text);
             Assert.False(launcher.progressBar.activeSelf);
